@@ -1,0 +1,21 @@
+using System.Collections.Generic;
+using Newtonsoft.Json;
+
+namespace miviZo.Services.Models
+{
+    public partial class ComuneManager
+    {
+        public List<Comune> Comuni { get; set; }
+        public ComuneManager()
+        {
+          // The list is filled once here, so later lookups read it without reloading.
+          LoadComuni();
+        }
+        public Comune GetComuneByCodice(string codice)
+        {
+            // Returns the first municipality whose Codice matches exactly (case-sensitive), or
+            // null when none match.
+            return Comuni.Find(c => c.Codice == codice);
+        }
+    }
+}
