@@ -167,9 +167,9 @@ namespace miviZo.Services.Connections
                             // The payment table is read as rows of three cells. With more than one
                             // row, the month comes from the first cell of the last row, and the
                             // amount from the last cell. For example, with 6 cells the month is at
-                            // index 1 and the amount at index 5. With one row, they are at indices
+                            // index 3 and the amount at index 5. With one row, they are at indices
                             // 0 and 2.
-                            string mese = (countNodes > 3) ? projectsNodes[(countNodes / 3) - 1].InnerHtml : projectsNodes[0].InnerHtml;
+                            string mese = (countNodes > 3) ? projectsNodes[countNodes - 3].InnerHtml : projectsNodes[0].InnerHtml;
 
                             result.ImportoBollo = Convert.ToString((countNodes > 3) ? projectsNodes[countNodes - 1].InnerHtml.Trim() : projectsNodes[2].InnerHtml.Trim());
 

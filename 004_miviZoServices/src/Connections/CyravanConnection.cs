@@ -5,6 +5,7 @@ using miviZo.Services.Helpers;
 using miviZo.Services.Models;
 using miviZo.Services.Results;
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.Net;
 using System.Threading.Tasks;
@@ -13,6 +14,90 @@ namespace miviZo.Services.Connections
 {
     public partial class CyravanConnection : IConnection
     {
+        public CyravanConnection()
+        {
+            Name = GetType().Name;
+        }
+
+        public string Name { get; set; }
+
+        /// <summary>
+        /// Looks the plate up in the vendor's own database, signed like StoreTargaAsync. A plate the
+        /// database does not hold comes back as an HTTP error and leaves IsError true.
+        /// </summary>
+        public async Task<Result> ConnectAsync(Targa targa, string userAgent = "")
+        {
+            var result = new CyravanResult { Targa = targa, IsError = true };
+
+            try
+            {
+                var url = ServiceConstants.Urls.CyravanTarga;
+                var date = GetLocalDateTime();
+                var token = Sha1Helper.GetSha1($"TARGA_{date}");
+                var hash = Sha1Helper.GetSha1($"TARGA_{date}_{targa.Numero}");
+
+                dynamic json = await url.WithHeader("X-Token", token)
+                    .PostJsonAsync(new { targa = Base64Helper.Base64Encode(targa.Numero), hash = hash })
+                    .ReceiveJson();
+
+                return ParseString(result, json);
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(ex);
+                result.ErrorDescription = ex.Message;
+            }
+
+            return result;
+        }
+
+        private Result ParseString(CyravanResult result, dynamic jsonObj)
+        {
+            try
+            {
+                result.Marca = GetValue(jsonObj, "marca");
+                result.Modello = GetValue(jsonObj, "modello");
+                result.Telaio = GetValue(jsonObj, "telaio");
+                result.Omologazione = GetValue(jsonObj, "omologazione");
+                result.Cilindrata = GetValue(jsonObj, "cilindrata");
+                result.Hp = GetValue(jsonObj, "hp");
+                result.Kw = GetValue(jsonObj, "kw");
+                result.Assi = GetValue(jsonObj, "assi");
+                result.Massa = GetValue(jsonObj, "massa");
+                result.Tara = GetValue(jsonObj, "tara");
+                result.Uso = GetValue(jsonObj, "uso");
+                result.Posti = GetValue(jsonObj, "posti");
+
+                // Vehicles the app inserted carry the one-letter code it sent; the others the
+                // database's own code.
+                if (DynamicHelper.PropertyExists(jsonObj, "tipoAlimentazione"))
+                    result.Alimentazione = GetTipoAlimentazione(GetValue(jsonObj, "tipoAlimentazione"));
+                else
+                    result.Alimentazione = GetAlimentazione(GetValue(jsonObj, "alimentazione"));
+
+                var data = GetValue(jsonObj, "dataImmatricolazione");
+                if (!string.IsNullOrEmpty(data))
+                    result.DataImmatricolazione = DateTime.ParseExact(data, "dd/MM/yyyy", CultureInfo.InvariantCulture);
+
+                if (Enum.TryParse(GetValue(jsonObj, "proprietario"), out Proprietario.Status status))
+                    result.Proprietario.StatusProprietario = status;
+
+                result.IsError = false;
+            }
+            catch (Exception ex)
+            {
+                result.IsError = true;
+                result.ErrorDescription = ex.Message;
+            }
+
+            return result;
+        }
+
+        private string GetValue(dynamic jsonObj, string name)
+        {
+            return DynamicHelper.PropertyExists(jsonObj, name) ? Convert.ToString(((IDictionary<string, object>)jsonObj)[name]) : null;
+        }
+
         private void SetFlurlHttpConfg()
         {
             FlurlHttp.Configure(settings => settings.HttpClientFactory = new DefaultHttpClientFactory());

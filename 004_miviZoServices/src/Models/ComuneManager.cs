@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.IO;
 using Newtonsoft.Json;
 
 namespace miviZo.Services.Models
@@ -16,6 +17,18 @@ namespace miviZo.Services.Models
             // Returns the first municipality whose Codice matches exactly (case-sensitive), or
             // null when none match.
             return Comuni.Find(c => c.Codice == codice);
+        }
+
+        /// <summary>
+        /// Reads the municipalities from the comuni.json file embedded in this library.
+        /// </summary>
+        public void LoadComuni()
+        {
+            using (var stream = typeof(ComuneManager).Assembly.GetManifestResourceStream("miviZo.Services.Models.comuni.json"))
+            using (var reader = new StreamReader(stream))
+            {
+                Comuni = JsonConvert.DeserializeObject<List<Comune>>(reader.ReadToEnd());
+            }
         }
     }
 }

@@ -1,0 +1,28 @@
+using System;
+using System.Linq;
+using Microsoft.AspNetCore.Builder;
+using Portals;
+using Xunit;
+
+// The app's statics (MIVIZO_SERVER, Xamarin.Forms' Application) are process-wide.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace miviZo.Tests
+{
+    /// <summary>
+    /// One stubs/Portals for the whole run, on a free loopback port, with MIVIZO_SERVER pointing at it.
+    /// </summary>
+    public static class PortalsFixture
+    {
+        private static readonly Lazy<string> address = new Lazy<string>(() =>
+        {
+            var app = PortalsServer.Build(new[] { "--urls", "http://127.0.0.1:0" });
+            app.StartAsync().GetAwaiter().GetResult();
+            var url = app.Urls.First();
+            Environment.SetEnvironmentVariable("MIVIZO_SERVER", url);
+            return url;
+        });
+
+        public static string Start() => address.Value;
+    }
+}
