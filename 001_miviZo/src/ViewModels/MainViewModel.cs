@@ -1,6 +1,5 @@
 using miviZo.Helpers;
 using miviZo.Resources.Resx;
-using miviZo.Servcies;
 using miviZo.Services;
 using miviZo.Services.Models;
 using miviZo.Views;
@@ -81,7 +80,7 @@ namespace miviZo.ViewModels {
                     if (results != null && results.Count > 0) {
                         await pageService.PushAsync(new ResultPage(targa, results, isOwner));
                     } else {
-                        await pageService.DisplayToastAsync(AppResources.Main_Alert_Missing_Data, 3000);
+                        await pageService.DisplayToastAsync(string.Format(AppResources.Main_Alert_Missing_Data, targaInserita), 3000);
                     }
                     await Task.Delay(1);
                     await Navigation.PopModalAsync();
@@ -120,24 +119,24 @@ namespace miviZo.ViewModels {
         }
 
         /// <summary>
-        /// Index 0 and any unknown index select AutoMoto, 1 selects Camion and 2 selects Rimorchio.
+        /// Index 0 and any unknown index select AutoVeicolo, 1 selects MotoVeicolo and 2 selects AutoCarro.
         /// </summary>
         private void SegmentChanged(int index) {
             switch (index) {
                 case 0:
-                    TipoVeicolo = TipoVeicolo.AutoMoto;
+                    TipoVeicolo = TipoVeicolo.AutoVeicolo;
                     break;
 
                 case 1:
-                    TipoVeicolo = TipoVeicolo.Camion;
+                    TipoVeicolo = TipoVeicolo.MotoVeicolo;
                     break;
 
                 case 2:
-                    TipoVeicolo = TipoVeicolo.Rimorchio;
+                    TipoVeicolo = TipoVeicolo.AutoCarro;
                     break;
 
                 default:
-                    TipoVeicolo = TipoVeicolo.AutoMoto;
+                    TipoVeicolo = TipoVeicolo.AutoVeicolo;
                     break;
             }
         }

@@ -1,6 +1,5 @@
 using miviZo.Helpers;
 using miviZo.Resources.Resx;
-using miviZo.Servcies;
 using miviZo.Services;
 using miviZo.Services.Connections;
 using miviZo.Services.Models;

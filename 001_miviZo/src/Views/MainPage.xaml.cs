@@ -59,7 +59,7 @@ namespace miviZo.Views
             if (!string.IsNullOrEmpty(receiveString))
             {
 
-                if (ViewModel.TipoVeicolo == TipoVeicolo.Autocarro || ViewModel.TipoVeicolo == TipoVeicolo.Auto)
+                if (ViewModel.TipoVeicolo == TipoVeicolo.AutoCarro || ViewModel.TipoVeicolo == TipoVeicolo.AutoVeicolo)
                 {
                     // For cars and trucks, lengths 2 to 4 inclusive get the numeric keyboard: "AB"
                     // switches to digits, and "AB123" (5 characters) switches back to capitals.

@@ -4,7 +4,7 @@ using miviZo.ViewModels;
 using Newtonsoft.Json;
 using System;
 using System.Collections.Generic;
-using Xamarin.CommunityToolkit.Helpers;
+using System.Runtime.CompilerServices;
 using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

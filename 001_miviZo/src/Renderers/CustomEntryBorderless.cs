@@ -1,0 +1,11 @@
+using Xamarin.Forms;
+
+namespace miviZo.Renderers
+{
+    /// <summary>
+    /// An entry drawn without its border by each platform's renderer.
+    /// </summary>
+    public class CustomEntryBorderless : Entry
+    {
+    }
+}
