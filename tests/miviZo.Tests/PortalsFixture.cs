@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using Microsoft.AspNetCore.Builder;
 using Portals;
@@ -20,6 +21,8 @@ namespace miviZo.Tests
             app.StartAsync().GetAwaiter().GetResult();
             var url = app.Urls.First();
             Environment.SetEnvironmentVariable("MIVIZO_SERVER", url);
+            // The phone's preferences go to a folder of this run, not the user's.
+            Environment.SetEnvironmentVariable("XDG_DATA_HOME", Directory.CreateTempSubdirectory("miviZo.Tests").FullName);
             return url;
         });
 

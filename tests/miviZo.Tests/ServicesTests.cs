@@ -161,8 +161,9 @@ namespace miviZo.Tests
         [Fact]
         public async Task ConnectMergesTheServicesAndHandsANewVehicleToTheVendor()
         {
+            var furgone = new Targa("GH789JK", TipoVeicolo.AutoCarro);
             var manager = new ConnectionManager();
-            var results = await manager.Connect(Golf, "miviZo test");
+            var results = await manager.Connect(furgone, "miviZo test");
 
             Assert.True(manager.ServiceResult.Owner);
             Assert.Equal(11, manager.ServiceResult.Services.Count);
@@ -174,12 +175,12 @@ namespace miviZo.Tests
             var merged = manager.GetTargaResult(results);
             Assert.True(merged.IsValid());
             Assert.False(merged.IsFromCyravan);
-            Assert.Equal(("VOLKSWAGEN", "GOLF 2.0 TDI", "WVWZZZ1KZ6W000123", "EURO 5", "1350"), (merged.Marca, merged.Modello, merged.Telaio, merged.ClasseAmbientale, merged.Tara));
-            Assert.Equal(new DateTime(2015, 9, 1), merged.DataImmatricolazione);
+            Assert.Equal(("IVECO", "DAILY 35C14", "ZCFC135A005123456", "EURO 6", "2150"), (merged.Marca, merged.Modello, merged.Telaio, merged.ClasseAmbientale, merged.Tara));
+            Assert.Equal(new DateTime(2019, 11, 5), merged.DataImmatricolazione);
 
-            var stored = await Connect(new CyravanConnection(), Golf);
-            Assert.Equal(("VOLKSWAGEN", "Diesel", "1968"), (stored.Marca, stored.Alimentazione, stored.Cilindrata));
-            Assert.Equal(new DateTime(2015, 9, 1), stored.DataImmatricolazione);
+            var stored = await Connect(new CyravanConnection(), furgone);
+            Assert.Equal(("IVECO", "Diesel", "2998"), (stored.Marca, stored.Alimentazione, stored.Cilindrata));
+            Assert.Equal(new DateTime(2019, 11, 5), stored.DataImmatricolazione);
             Assert.Equal(Proprietario.Status.NO_REQUESTED, stored.Proprietario.StatusProprietario);
         }
 
