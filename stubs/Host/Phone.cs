@@ -124,7 +124,10 @@ namespace miviZo.Host
             Render();
             if (dialogs.Count > 0)
             {
-                Answer(int.TryParse(line.Trim(), out var n) && n >= 1 && n <= actions.Count ? null : line.Trim(), n);
+                if (int.TryParse(line.Trim(), out var n) && n >= 1 && n <= actions.Count)
+                    actions[n - 1]();
+                else
+                    Answer(line.Trim());
                 return;
             }
             switch (words.FirstOrDefault())
@@ -147,13 +150,8 @@ namespace miviZo.Host
             }
         }
 
-        private void Answer(string text, int number = 0)
+        private void Answer(string text)
         {
-            if (text == null)
-            {
-                actions[number - 1]();
-                return;
-            }
             switch (dialogs.FirstOrDefault())
             {
                 case AlertArguments alert when text == alert.Accept || text == alert.Cancel:
