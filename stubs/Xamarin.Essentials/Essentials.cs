@@ -15,7 +15,7 @@ namespace Xamarin.Essentials
 {
     public static class Preferences
     {
-        private static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "miviZo", "preferences.json");
+        private static string FilePath => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "miviZo", "preferences.json");
 
         private static Dictionary<string, object> Load() =>
             File.Exists(FilePath) ? JsonConvert.DeserializeObject<Dictionary<string, object>>(File.ReadAllText(FilePath)) : new Dictionary<string, object>();

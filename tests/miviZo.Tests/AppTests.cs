@@ -33,7 +33,7 @@ namespace miviZo.Tests
 
         public void Dispose() => Console.SetOut(console);
 
-        private static string PreferencesFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "miviZo", "preferences.json");
+        private static string PreferencesFile => Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "miviZo", "preferences.json");
 
         private void Start(bool termsAccepted = true)
         {
