@@ -2,6 +2,8 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
+using Flurl.Http;
+using Flurl.Http.Testing;
 using miviZo.Services;
 using miviZo.Services.Connections;
 using miviZo.Services.Models;
@@ -64,6 +66,8 @@ namespace miviZo.Tests
             var nora = await Connect(new NoraConnection(), Panda);
             Assert.Equal(("FIAT", "PANDA 1.2 EASY", "ZFA31200000765432", "69"), (nora.Marca, nora.Modello, nora.Telaio, nora.Hp));
             Assert.Equal(new DateTime(2018, 3, 15), nora.DataImmatricolazione);
+            // Only Nora's own client skips the certificate check.
+            Assert.IsNotType<UntrustedCertDecompressionClientFactory>(FlurlHttp.GlobalSettings.HttpClientFactory);
 
             var unipol = await Connect(new UnipolConnection(), Panda);
             Assert.Equal(("FIAT", true, "ASSICURAZIONI ESEMPIO SPA"), (unipol.Marca, unipol.IsAssicurato, unipol.CompagniaAssicurativa));
@@ -113,6 +117,20 @@ namespace miviZo.Tests
             Assert.False(furto.IsError, furto.ErrorDescription);
             Assert.True(furto.IsFurto);
             Assert.False((await Resolve(new InternoVeicoliRubatiConnection(), Panda)).IsFurto);
+        }
+
+        [Fact]
+        public async Task ARoadTaxPageThatFailsToParseIsAnError()
+        {
+            // The portal's result table holds two cells instead of sixteen.
+            using var http = new HttpTest();
+            http.RespondWith("png", cookies: new { BOLLOSESSION = "session" }).RespondWith("<html></html>")
+                .RespondWith("<div id=\"container-servizi\"><div><div><div><div><div><table><tbody><tr><td>LAZIO</td></tr></tbody></table></div></div>"
+                    + "<div><div></div><div></div><div><table><tbody><tr><td>03/2026</td></tr></tbody></table></div></div></div></div></div></div>");
+            var bollo = await Resolve(new AgenziaEntrateBolloConnection(), Panda, "A1B2C3");
+            Assert.True(bollo.IsError);
+            Assert.False(bollo.IsBollo);
+            Assert.NotNull(bollo.ErrorDescription);
         }
 
         public static IEnumerable<object[]> Connections() => new[]
@@ -185,7 +203,7 @@ namespace miviZo.Tests
         }
 
         [Fact]
-        public async Task ConnectWithoutTheServiceListFindsNothing()
+        public async Task WithoutTheServersConnectFindsNothingAndUnipolFallsBackToAnError()
         {
             var server = Environment.GetEnvironmentVariable("MIVIZO_SERVER");
             Environment.SetEnvironmentVariable("MIVIZO_SERVER", "http://127.0.0.1:9");
@@ -195,6 +213,11 @@ namespace miviZo.Tests
                 Assert.Empty(await manager.Connect(Panda, ""));
                 Assert.NotNull(manager.ServiceResult);
                 Assert.False(manager.ServiceResult.Owner);
+
+                var unipol = await new UnipolConnection().ConnectAsync(Panda);
+                Assert.True(unipol.IsError);
+                Assert.NotNull(unipol.ErrorDescription);
+                Assert.IsNotType<UntrustedCertClientFactory>(FlurlHttp.GlobalSettings.HttpClientFactory);
             }
             finally
             {

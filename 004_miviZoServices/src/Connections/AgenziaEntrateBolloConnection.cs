@@ -190,6 +190,9 @@ namespace miviZo.Services.Connections
             }
             catch (Exception)
             {
+                // A page that fails to parse is no road-tax answer, whatever was read before.
+                result.IsError = true;
+                result.IsBollo = false;
                 // Rethrowing keeps the original stack trace for the caller's handler.
                 throw;
             }

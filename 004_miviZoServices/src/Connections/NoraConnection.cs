@@ -27,12 +27,12 @@ namespace miviZo.Services.Connections
 
             try
             {
-                SetFlurlHttpConfg();
-
                 var url =
                     $"{ServiceConstants.Urls.NoraBase}";
                 using (var cli = new FlurlClient(url).EnableCookies())
                 {
+                    SetFlurlHttpConfg(cli);
+
                     await cli.Request(url)
                         .WithHeader("User-Agent", Defaults.UserAgent)
                         .WithHeader("Accept", "text/html,application/xhtml+xml,application/xml;q=0.9,*/*;q=0.8")
@@ -125,9 +125,13 @@ namespace miviZo.Services.Connections
         }
 
 
-        private void SetFlurlHttpConfg()
+        /// <summary>
+        /// Only this connection's client skips the certificate check; Flurl's global settings
+        /// are left alone.
+        /// </summary>
+        private void SetFlurlHttpConfg(IFlurlClient cli)
         {
-            FlurlHttp.Configure(settings =>
+            cli.Configure(settings =>
             {
                 settings.HttpClientFactory = new UntrustedCertDecompressionClientFactory();
             });

@@ -24,7 +24,7 @@ namespace miviZo.Services.Connections
             try
             {                
                 await Task.Delay(1);
-                var data = string.Format(ServiceConstants.Urls.PortaleAutomobilistaClasseAmbientale, GetTipo(targa.TipoVeicolo), targa.Numero).WithHeader("User-Agent", Defaults.UserAgent).GetStringAsync().Result;
+                var data = await string.Format(ServiceConstants.Urls.PortaleAutomobilistaClasseAmbientale, GetTipo(targa.TipoVeicolo), targa.Numero).WithHeader("User-Agent", Defaults.UserAgent).GetStringAsync();
                 return ParseString(result, data);
             }
             catch(Exception ex)

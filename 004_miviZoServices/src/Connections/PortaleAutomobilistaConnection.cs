@@ -40,12 +40,11 @@ namespace miviZo.Services.Connections
                 // the SOAP body as they are.
                 xml = string.Format(xml, GetTipoVeicolo(targa.TipoVeicolo), targa.Numero);
 
-                var response = url.WithHeader("User-Agent", Defaults.UserAgent)
+                var response = await url.WithHeader("User-Agent", Defaults.UserAgent)
                     .WithHeader("Content-Type", "text/xml")
                     .WithHeader("SOAPAction", "\"http://tempuri.org/ImportData\"")
                     .PostStringAsync(xml)
-                    .ReceiveString()
-                    .Result;
+                    .ReceiveString();
 
                 // ParseString sets IsError itself; failures from the request fall into the catch
                 // below and leave IsError true.
@@ -98,9 +97,9 @@ namespace miviZo.Services.Connections
                     if (result.IsAssicurato)
                     {
                         var sDataScadenzaPoliza = Convert.ToString(node["veic:dataScadenzaPolizza"].InnerText).Trim();
-                        // The part after '+' is parsed as hour and minute of the time, not as a
-                        // time zone offset.
-                        result.DataScadenzaAssicurazione = DateTime.ParseExact(sDataScadenzaPoliza, "yyyy-MM-dd+HH:mm", CultureInfo.InvariantCulture);
+                        // The part after the date is the portal's time zone offset; the date is
+                        // kept as the portal gives it.
+                        result.DataScadenzaAssicurazione = DateTimeOffset.ParseExact(sDataScadenzaPoliza, "yyyy-MM-ddzzz", CultureInfo.InvariantCulture).DateTime;
                     }
 
                     result.IsError = false;

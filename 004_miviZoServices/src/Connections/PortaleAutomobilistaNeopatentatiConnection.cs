@@ -30,9 +30,7 @@ namespace miviZo.Services.Connections
 
                 var url = string.Format(ServiceConstants.Urls.PortaleAutomobilistaNeopatentati, targa.Numero);
 
-                // Waiting with .Result wraps failures in an AggregateException, so
-                // ErrorDescription holds that wrapper's message.
-                var response = url.WithHeader("User-Agent", Defaults.UserAgent).GetStringAsync().Result;
+                var response = await url.WithHeader("User-Agent", Defaults.UserAgent).GetStringAsync();
 
                 return ParseString(result, response);
             }

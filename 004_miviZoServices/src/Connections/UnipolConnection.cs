@@ -14,9 +14,13 @@ namespace miviZo.Services.Connections
     public class UnipolConnection : IConnection
     {
 
-        private void SetFlurlHttpConfg()
+        /// <summary>
+        /// Only the fallback's own client skips the certificate check; Flurl's global settings
+        /// are left alone.
+        /// </summary>
+        private void SetFlurlHttpConfg(IFlurlClient cli)
         {
-            FlurlHttp.Configure(settings =>
+            cli.Configure(settings =>
             {
                 settings.HttpClientFactory = new UntrustedCertClientFactory();
             });
@@ -51,16 +55,27 @@ namespace miviZo.Services.Connections
             }
             catch (FlurlHttpException)
             {
-                SetFlurlHttpConfg();
-                dynamic json = await string.Format(ServiceConstants.Urls.UnipolBasicInsuranceHub, targa.Numero)
-               .WithHeader("User-Agent", Defaults.UserAgentUnipol)
-               .WithHeader("x-unipol-canale", "APP")
-               .WithHeader("Host", "mobile.unipolsai.it")
-               .WithHeader("x-ibm-client-id", "YOUR_CLIENT_ID")
-               .WithHeader("x-unipol-requestid", "46C3AD90-33BC-4B6C-89D8-2FF06E83513B")
-               .WithHeader("x-ibm-client-secret", "YOUR_CLIENT_SECRET")
-               .GetJsonAsync(default(CancellationToken), HttpCompletionOption.ResponseContentRead);
-                result = ParseString(result, json);
+                try
+                {
+                    using var cli = new FlurlClient();
+                    SetFlurlHttpConfg(cli);
+                    dynamic json = await string.Format(ServiceConstants.Urls.UnipolBasicInsuranceHub, targa.Numero)
+                   .WithClient(cli)
+                   .WithHeader("User-Agent", Defaults.UserAgentUnipol)
+                   .WithHeader("x-unipol-canale", "APP")
+                   .WithHeader("Host", "mobile.unipolsai.it")
+                   .WithHeader("x-ibm-client-id", "YOUR_CLIENT_ID")
+                   .WithHeader("x-unipol-requestid", "46C3AD90-33BC-4B6C-89D8-2FF06E83513B")
+                   .WithHeader("x-ibm-client-secret", "YOUR_CLIENT_SECRET")
+                   .GetJsonAsync(default(CancellationToken), HttpCompletionOption.ResponseContentRead);
+                    result = ParseString(result, json);
+                }
+                catch (Exception e)
+                {
+                    // A failed fallback is an error result like any other failure.
+                    Console.WriteLine(e);
+                    result.ErrorDescription = e.Message;
+                }
             }
             catch(Exception e)
             {
