@@ -213,6 +213,12 @@ namespace miviZo.Tests
             WaitFor(() => Phone.Top is AboutPage);
             Assert.Contains($"{AppResources.AppName} {Xamarin.Essentials.AppInfo.VersionString}", Phone.Render());
 
+            // The download does not hold the main thread: the list arrives after the command returns.
+            var about = new ViewModels.AboutViewModel();
+            about.DownloadAppsInfoCommand.Execute(null);
+            Assert.Empty(about.RootAppjalravik.Apps);
+            WaitFor(() => about.RootAppjalravik.Apps.Count == 2 && Phone.Render().Contains("libretto.png"));
+
             Tap("image https://www.appvendor.example/icons/libretto.png");
             WaitForOutput("[launcher] open https://www.appvendor.example/libretto");
 

@@ -30,7 +30,7 @@ namespace miviZo.ViewModels {
             Title = "About";
             Sitejalravik = "https://www.appvendor.example";
             SiteFaq = "https://www.appvendor.example/blog/mivizo-faq/";
-            DownloadAppsInfoCommand = new Command(() => DownloadAppsInfoAsync());
+            DownloadAppsInfoCommand = new Command(async () => await DownloadAppsInfoAsync());
             ButtonClickCommand = new Command<string>(async (vm) => { await ButtonClickAsync(vm); });
             OpenWebParamCommand = new Command<string>(async (vm) => { await OpenWebParamAsync(vm); });
             SendEmailCommand = new Command(async (vm) => { await SendEmailAsync(); });
@@ -83,16 +83,16 @@ namespace miviZo.ViewModels {
         }
 
         /// <summary>
-        /// Reading .Result blocks the calling thread until the response has arrived and been
-        /// parsed.
+        /// Awaits the response, so the calling thread is free while it arrives; the list is set
+        /// when it has been parsed.
         /// </summary>
-        public void DownloadAppsInfoAsync() {
+        public async Task DownloadAppsInfoAsync() {
             RootAppjalravik rootAppjalravik = new RootAppjalravik();
             try {
                 using (HttpClient httpClient = new HttpClient()) {
                     Uri uri = new Uri(AppDeviceHelper.GetjalravikUrl());
                     httpClient.DefaultRequestHeaders.Add("Accept", "application/json");
-                    rootAppjalravik = JsonConvert.DeserializeObject<RootAppjalravik>(httpClient.GetStringAsync(uri).Result);
+                    rootAppjalravik = JsonConvert.DeserializeObject<RootAppjalravik>(await httpClient.GetStringAsync(uri));
                 }
             } catch (Exception ex) {
                 System.Console.WriteLine(ex.Message);
