@@ -1,9 +1,11 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Threading;
 using System.Threading.Tasks;
 using Flurl.Http;
 using Flurl.Http.Testing;
+using miviZo.Host;
 using miviZo.Services;
 using miviZo.Services.Connections;
 using miviZo.Services.Models;
@@ -33,6 +35,36 @@ namespace miviZo.Tests
             return result;
         }
 
+        /// <summary>
+        /// Runs a connection as the app does, on a main thread with a queue, over a slow network,
+        /// and checks that the thread is free while the portal holds its answer.
+        /// </summary>
+        private static Result ConnectOnTheMainThread(IConnection connection, Targa targa)
+        {
+            var mainThread = new HostPlatform { MainThreadId = Environment.CurrentManagedThreadId };
+            var context = SynchronizationContext.Current;
+            SynchronizationContext.SetSynchronizationContext(mainThread);
+            var requests = PortalsFixture.Requests;
+            PortalsFixture.Hold();
+            try
+            {
+                var task = connection.ConnectAsync(targa);
+                while (!task.IsCompleted && PortalsFixture.Requests == requests)
+                    mainThread.RunOne(TimeSpan.FromMilliseconds(100));
+                Assert.False(task.IsCompleted);
+                PortalsFixture.Answer();
+                while (!task.IsCompleted)
+                    mainThread.RunOne(TimeSpan.FromSeconds(1));
+                Assert.False(task.Result.IsError, task.Result.ErrorDescription);
+                return task.Result;
+            }
+            finally
+            {
+                PortalsFixture.Answer();
+                SynchronizationContext.SetSynchronizationContext(context);
+            }
+        }
+
         private static async Task<Result> Resolve(ICaptchaConnection connection, Targa targa, string code = null)
         {
             Assert.NotEmpty(await connection.ConnectCaptchaAsync());
@@ -42,7 +74,7 @@ namespace miviZo.Tests
         [Fact]
         public async Task PortaleAutomobilistaReadsTheInsuranceCover()
         {
-            var result = await Connect(new PortaleAutomobilistaConnection(), Panda);
+            var result = ConnectOnTheMainThread(new PortaleAutomobilistaConnection(), Panda);
             Assert.True(result.IsAssicurato);
             Assert.Equal("ASSICURAZIONI ESEMPIO SPA", result.CompagniaAssicurativa);
             Assert.Equal("AX998.....", result.NumeroPolizza);
@@ -54,10 +86,10 @@ namespace miviZo.Tests
         }
 
         [Fact]
-        public async Task PortaleAutomobilistaReadsNewDriverLimitsAndEnvironmentClass()
+        public void PortaleAutomobilistaReadsNewDriverLimitsAndEnvironmentClass()
         {
-            Assert.Equal("Veicolo guidabile da neopatentati", (await Connect(new PortaleAutomobilistaNeopatentatiConnection(), Panda)).Neopatentati);
-            Assert.Equal("EURO 6", (await Connect(new PortaleAutomobilistaClasseAmbientaleConnection(), Panda)).ClasseAmbientale);
+            Assert.Equal("Veicolo guidabile da neopatentati", ConnectOnTheMainThread(new PortaleAutomobilistaNeopatentatiConnection(), Panda).Neopatentati);
+            Assert.Equal("EURO 6", ConnectOnTheMainThread(new PortaleAutomobilistaClasseAmbientaleConnection(), Panda).ClasseAmbientale);
         }
 
         [Fact]
