@@ -1,4 +1,4 @@
-// Stand-in for the phone (the Android head, 002_miviZoDroid, needs a workload these machines
+// Stand-in for the phone (the Android head, miviZo.Droid, needs a workload these machines
 // lack): starts miviZo.App on HostPlatform, marks pages platform-enabled as a renderer would, so
 // alerts and action sheets reach it on MessagingCenter, prints the screen and takes commands.
 // Not a renderer: it lists what a page shows and lets the user act on it.
