@@ -51,7 +51,7 @@ namespace miviZo.Services.Connections
             byte[] bytes = default;
             try
             {
-                SetFlurlHttpConfg();
+                SetFlurlHttpConfig();
                 string url = string.Format(ServiceConstants.Urls.AgenziaEntrateBolloCaptcha);
                 using (var cli = new FlurlClient(url).EnableCookies())
                 {
@@ -138,8 +138,8 @@ namespace miviZo.Services.Connections
 
                     // SelectNodes returns null when nothing matches. The resulting exception goes
                     // up to ConnectResolveCaptchaAsync, which records it.
-                    var projectsNodes = htmlDocument.DocumentNode.SelectNodes("//*[@id=\"container-servizi\"]/div/div[1]/div/div[2]/div[3]/table[1]/tbody/tr/td[position()>0]");
-                    var countNodes = projectsNodes.Count;
+                    var paymentNodes = htmlDocument.DocumentNode.SelectNodes("//*[@id=\"container-servizi\"]/div/div[1]/div/div[2]/div[3]/table[1]/tbody/tr/td[position()>0]");
+                    var countNodes = paymentNodes.Count;
 
                     // Cells are read by fixed position up to index 15, so at least 16 cells are
                     // needed. A shorter table throws ArgumentOutOfRangeException.
@@ -169,9 +169,9 @@ namespace miviZo.Services.Connections
                             // amount from the last cell. For example, with 6 cells the month is at
                             // index 3 and the amount at index 5. With one row, they are at indices
                             // 0 and 2.
-                            string mese = (countNodes > 3) ? projectsNodes[countNodes - 3].InnerHtml : projectsNodes[0].InnerHtml;
+                            string mese = (countNodes > 3) ? paymentNodes[countNodes - 3].InnerHtml : paymentNodes[0].InnerHtml;
 
-                            result.ImportoBollo = Convert.ToString((countNodes > 3) ? projectsNodes[countNodes - 1].InnerHtml.Trim() : projectsNodes[2].InnerHtml.Trim());
+                            result.ImportoBollo = Convert.ToString((countNodes > 3) ? paymentNodes[countNodes - 1].InnerHtml.Trim() : paymentNodes[2].InnerHtml.Trim());
 
                             DateTime dateTime = DateTime.ParseExact(mese.Trim(), "MM/yyyy", CultureInfo.InvariantCulture);
                             // The site gives only month and year, so expiry is set to the last day
@@ -266,7 +266,7 @@ namespace miviZo.Services.Connections
             }
         }
 
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             // This changes Flurl's global settings, which affects every Flurl call in the process
             // and not only this class.

@@ -98,7 +98,7 @@ namespace miviZo.Services.Connections
             return DynamicHelper.PropertyExists(jsonObj, name) ? Convert.ToString(((IDictionary<string, object>)jsonObj)[name]) : null;
         }
 
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             FlurlHttp.Configure(settings => settings.HttpClientFactory = new DefaultHttpClientFactory());
         }
@@ -225,23 +225,23 @@ namespace miviZo.Services.Connections
 
         private string GetLocalDateTime()
         {
-            var storesTime = DateTime.Now.ToString("dd.MM.yyyy");
+            var localDate = DateTime.Now.ToString("dd.MM.yyyy");
 
             try
             {
                 var utcTime = DateTime.UtcNow;
-                var pstZone = TimeZoneInfo.FindSystemTimeZoneById("Europe/Rome");
-                var pstTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, pstZone);
+                var romeZone = TimeZoneInfo.FindSystemTimeZoneById("Europe/Rome");
+                var romeTime = TimeZoneInfo.ConvertTimeFromUtc(utcTime, romeZone);
 
                 var cultureInfo = new CultureInfo("it-IT");
-                storesTime = pstTime.ToString("dd.MM.yyyy", cultureInfo);
+                localDate = romeTime.ToString("dd.MM.yyyy", cultureInfo);
             }
             catch(Exception ex)
             {
                 Console.WriteLine(ex.Message);
             }
 
-            return storesTime;
+            return localDate;
         }
     }
 }

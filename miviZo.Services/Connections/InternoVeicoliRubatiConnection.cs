@@ -50,7 +50,7 @@ namespace miviZo.Services.Connections
 
             try
             {
-                SetFlurlHttpConfg();
+                SetFlurlHttpConfig();
 
                 var url = ServiceConstants.Urls.InternoVeicoliRubatiCaptcha;
                 using var cli = new FlurlClient(url).EnableCookies();
@@ -136,7 +136,7 @@ namespace miviZo.Services.Connections
             };
         }
 
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             FlurlHttp.Configure(settings =>
             {

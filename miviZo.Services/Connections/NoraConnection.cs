@@ -31,7 +31,7 @@ namespace miviZo.Services.Connections
                     $"{ServiceConstants.Urls.NoraBase}";
                 using (var cli = new FlurlClient(url).EnableCookies())
                 {
-                    SetFlurlHttpConfg(cli);
+                    SetFlurlHttpConfig(cli);
 
                     await cli.Request(url)
                         .WithHeader("User-Agent", Defaults.UserAgent)
@@ -129,7 +129,7 @@ namespace miviZo.Services.Connections
         /// Only this connection's client skips the certificate check; Flurl's global settings
         /// are left alone.
         /// </summary>
-        private void SetFlurlHttpConfg(IFlurlClient cli)
+        private void SetFlurlHttpConfig(IFlurlClient cli)
         {
             cli.Configure(settings =>
             {

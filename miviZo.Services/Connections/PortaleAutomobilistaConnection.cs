@@ -144,7 +144,7 @@ namespace miviZo.Services.Connections
             return input.Substring(0, length) + ".....";
         }
 
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             FlurlHttp.Configure(settings =>
             {

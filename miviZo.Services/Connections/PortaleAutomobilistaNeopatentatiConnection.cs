@@ -71,7 +71,7 @@ namespace miviZo.Services.Connections
             return result;
         }
 
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             FlurlHttp.Configure(settings =>
             {

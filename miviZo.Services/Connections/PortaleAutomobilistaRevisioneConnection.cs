@@ -57,7 +57,7 @@ namespace miviZo.Services.Connections
             try
             {
                 // Changes the global Flurl settings on every captcha request.
-                SetFlurlHttpConfg();
+                SetFlurlHttpConfig();
 
                 var url = string.Format(ServiceConstants.Urls.PortaleAutomobilistaRevisioneCaptcha);
                 using var cli = new FlurlClient(url).EnableCookies();
@@ -132,9 +132,9 @@ namespace miviZo.Services.Connections
 
                 // An element whose class starts with "messaggio" is treated as a portal message
                 // and reported as an error, without a description.
-                var notError = doc.DocumentNode.SelectSingleNode("//*[starts-with(@class,\"messaggio\")]/p");
+                var messageNode = doc.DocumentNode.SelectSingleNode("//*[starts-with(@class,\"messaggio\")]/p");
 
-                if (notError != null)
+                if (messageNode != null)
                 {
                     result.IsError = true;
                     return result;
@@ -187,7 +187,7 @@ namespace miviZo.Services.Connections
             return result;
         }
 
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             FlurlHttp.Configure(settings =>
             {

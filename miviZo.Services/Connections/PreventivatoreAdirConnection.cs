@@ -132,21 +132,21 @@ namespace miviZo.Services.Connections
                 dynamic parametri = jsonObj.prodotti[0].coperture[0].bene.parametri[2];
                 dynamic info = parametri.value;
 
-                string alimentazione = string.Empty;
+                string residenza = string.Empty;
                 string marca = string.Empty;
                 string modello = string.Empty;
-                long number = 0;
-                long numberMonth = 0;
+                long anno = 0;
+                long mese = 0;
 
                 // Relies on the "string" member coming before "optionValues" in the object; if the
-                // order were reversed, alimentazione would still be empty when options are matched
+                // order were reversed, residenza would still be empty when options are matched
                 // and no residence would be set.
                 foreach (var p in info)
                 {
 
                     if(p.Key == "string")
                     {
-                        alimentazione = p.Value;
+                        residenza = p.Value;
                     }
                     else if( p.Key == "optionValues")
                     {
@@ -155,9 +155,9 @@ namespace miviZo.Services.Connections
                             // Only the first option whose key equals the code read above is used;
                             // the residence is stored as its label followed by the code in
                             // brackets.
-                            if( oV.key == alimentazione)
+                            if( oV.key == residenza)
                             {
-                                result.ResidenzaProprietario = $"{oV.value} ({alimentazione})";
+                                result.ResidenzaProprietario = $"{oV.value} ({residenza})";
                                 break;                                
                             }
 
@@ -171,9 +171,9 @@ namespace miviZo.Services.Connections
                 // holds the value, so each branch picks the member of the type that field is
                 // expected to have.
                 dynamic preventivatore = jsonObj.prodotti[0].preventivatore;
-                dynamic info1 = preventivatore.parametriRCA;
+                dynamic parametriRCA = preventivatore.parametriRCA;
 
-                foreach (var i in info1)
+                foreach (var i in parametriRCA)
                 {
 
                     if (i.key == "OMOLOGAZIONE")
@@ -249,7 +249,7 @@ namespace miviZo.Services.Connections
                             {
                                 // The month is kept so that the registration date can be built
                                 // when the year arrives.
-                                numberMonth = value.Value;
+                                mese = value.Value;
                             }
 
                         }
@@ -261,12 +261,12 @@ namespace miviZo.Services.Connections
                             
                             if (value.Key == "number")
                             {
-                                number = value.Value;
+                                anno = value.Value;
                                 // The date depends on MESEIMMATR coming before ANNOIMMATR in the
                                 // array; if the year comes first, the month is still 0 and
                                 // DateTime throws, which ends up as an error. A month of 3 and a
                                 // year of 2015 give 1 March 2015.
-                                result.DataImmatricolazione = new DateTime((int)number, (int)numberMonth, 1);
+                                result.DataImmatricolazione = new DateTime((int)anno, (int)mese, 1);
                             }
                         }
                     }
@@ -313,7 +313,7 @@ namespace miviZo.Services.Connections
 
                             if (value.Key == "string")
                             {
-                                result.Alimentazione = GetAlimtentazione(Convert.ToString(value.Value));
+                                result.Alimentazione = GetAlimentazione(Convert.ToString(value.Value));
                             }
 
                         }
@@ -349,16 +349,16 @@ namespace miviZo.Services.Connections
 
                 }
 
-                dynamic info3 = preventivatore.optionValuesMarca;
+                dynamic optionValuesMarca = preventivatore.optionValuesMarca;
 
-                foreach (var kw in info3)
+                foreach (var option in optionValuesMarca)
                 {
 
                     // Only the first entry whose key matches the brand code is used; if none
                     // matches, Marca keeps its previous value.
-                    if (kw.key == marca)
+                    if (option.key == marca)
                     {
-                        result.Marca = kw.value;
+                        result.Marca = option.value;
                         break;
                     }
 
@@ -397,7 +397,7 @@ namespace miviZo.Services.Connections
             }
         }
 
-        private string GetAlimtentazione(string alimentazione)
+        private string GetAlimentazione(string alimentazione)
         {
             switch (alimentazione)
             {
@@ -424,7 +424,7 @@ namespace miviZo.Services.Connections
         /// process after this runs uses the decompression factory, not just this connection's
         /// calls.
         /// </summary>
-        private void SetFlurlHttpConfg()
+        private void SetFlurlHttpConfig()
         {
             FlurlHttp.Configure(settings =>
               settings.HttpClientFactory = new DecompressionClientFactory()

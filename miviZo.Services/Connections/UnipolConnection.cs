@@ -18,7 +18,7 @@ namespace miviZo.Services.Connections
         /// Only the fallback's own client skips the certificate check; Flurl's global settings
         /// are left alone.
         /// </summary>
-        private void SetFlurlHttpConfg(IFlurlClient cli)
+        private void SetFlurlHttpConfig(IFlurlClient cli)
         {
             cli.Configure(settings =>
             {
@@ -58,7 +58,7 @@ namespace miviZo.Services.Connections
                 try
                 {
                     using var cli = new FlurlClient();
-                    SetFlurlHttpConfg(cli);
+                    SetFlurlHttpConfig(cli);
                     dynamic json = await string.Format(ServiceConstants.Urls.UnipolBasicInsuranceHub, targa.Numero)
                    .WithClient(cli)
                    .WithHeader("User-Agent", Defaults.UserAgentUnipol)
@@ -106,11 +106,11 @@ namespace miviZo.Services.Connections
                     {
                         var insuranceCoverageDate = jsonObj.insuranceCoverage.policyExpiringDate;
                        
-                        DateTime starDate = DateTime.ParseExact(
+                        DateTime expiringDate = DateTime.ParseExact(
                             Convert.ToString(insuranceCoverageDate), "yyyy-MM-dd",
                             System.Globalization.CultureInfo.InvariantCulture);
 
-                        result.DataScadenzaAssicurazione = starDate;
+                        result.DataScadenzaAssicurazione = expiringDate;
 
                     }
 
