@@ -34,7 +34,7 @@ namespace miviZo.Services.Connections
             };
             try
             {
-                var rowResult = await string.Format(ServiceConstants.Urls.AgenziaEntrateBolloRichiesta)
+                await ServiceConstants.Urls.AgenziaEntrateBolloRichiesta
                     .WithHeader("User-Agent", Defaults.UserAgent)
                     .GetStringAsync();
             }
@@ -52,12 +52,11 @@ namespace miviZo.Services.Connections
             try
             {
                 SetFlurlHttpConfig();
-                string url = string.Format(ServiceConstants.Urls.AgenziaEntrateBolloCaptcha);
+                string url = ServiceConstants.Urls.AgenziaEntrateBolloCaptcha;
                 using (var cli = new FlurlClient(url).EnableCookies())
                 {
-                    var rowResult = await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent)
-                                                          .GetBytesAsync();
-                    bytes = rowResult;
+                    bytes = await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent)
+                                                      .GetBytesAsync();
                     Cookies = cli.Cookies;
                 }
             }
@@ -84,7 +83,7 @@ namespace miviZo.Services.Connections
             };
             try
             {
-                string url = string.Format(ServiceConstants.Urls.AgenziaEntrateBolloRichiesta);
+                string url = ServiceConstants.Urls.AgenziaEntrateBolloRichiesta;
                 using (var cli = new FlurlClient(url).EnableCookies())
                 {
                     // Only the first captcha cookie is forwarded. The typed code is checked
@@ -92,12 +91,11 @@ namespace miviZo.Services.Connections
                     var kvCookie = Cookies.FirstOrDefault();
                     // Loading the request page on the same client picks up any further cookies
                     // before the form is posted.
-                    var rowResult = await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent)
-                                                          .WithCookie(kvCookie.Key, kvCookie.Value.Value)
-                                                          .GetStringAsync();
-                    var cookies = cli.Cookies;
-                    url = string.Format(ServiceConstants.Urls.AgenziaEntrateBolloProposta);
-                    var rowResultResolve = await cli
+                    await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent)
+                                          .WithCookie(kvCookie.Key, kvCookie.Value.Value)
+                                          .GetStringAsync();
+                    url = ServiceConstants.Urls.AgenziaEntrateBolloProposta;
+                    var html = await cli
                                    .Request(url).WithHeader("User-Agent", Defaults.UserAgent)
                                                 .WithHeader("Content-Type", "application/x-www-form-urlencoded")
                                                 .WithHeader("Cache-Control", "max-age=0")
@@ -112,7 +110,7 @@ namespace miviZo.Services.Connections
                                    }).ReceiveString();
                     // Returning inside the using block disposes the client only after the reply
                     // has been read.
-                    return ParseString(result, rowResultResolve);
+                    return ParseString(result, html);
                 }
             }
             catch (Exception ex)
@@ -171,7 +169,7 @@ namespace miviZo.Services.Connections
                             // 0 and 2.
                             string mese = (countNodes > 3) ? paymentNodes[countNodes - 3].InnerHtml : paymentNodes[0].InnerHtml;
 
-                            result.ImportoBollo = Convert.ToString((countNodes > 3) ? paymentNodes[countNodes - 1].InnerHtml.Trim() : paymentNodes[2].InnerHtml.Trim());
+                            result.ImportoBollo = (countNodes > 3) ? paymentNodes[countNodes - 1].InnerHtml.Trim() : paymentNodes[2].InnerHtml.Trim();
 
                             DateTime dateTime = DateTime.ParseExact(mese.Trim(), "MM/yyyy", CultureInfo.InvariantCulture);
                             // The site gives only month and year, so expiry is set to the last day

@@ -51,7 +51,7 @@ namespace miviZo.Services.Connections
                 XmlNode node = doc.SelectSingleNode("//verificaClasseAmbientaleBean", nsmgr);
                 if (node != null && node.HasChildNodes)
                 {
-                    result.ClasseAmbientale = Convert.ToString(node["compatibilitaAmbientale"].InnerText).Trim();
+                    result.ClasseAmbientale = node["compatibilitaAmbientale"].InnerText.Trim();
                     result.IsError = false;
                     FormatResult(result);
                 }

@@ -80,7 +80,7 @@ namespace miviZo.Services.Connections
                 var errorNode = doc.SelectSingleNode("//veic:errore", nsmgr);
                 if (errorNode != null)
                 {
-                    result.ErrorDescription = Convert.ToString(errorNode["veic:descrizioneErrore"].InnerText).Trim();
+                    result.ErrorDescription = errorNode["veic:descrizioneErrore"].InnerText.Trim();
                 }
                 else
                 {
@@ -88,15 +88,15 @@ namespace miviZo.Services.Connections
 
                     // Keeps all but the last 5 characters and appends five dots, e.g. "ABC1234567"
                     // becomes "ABC12.....".
-                    result.NumeroPolizza = AddDotsAndRemoveChars(Convert.ToString(node["veic:numeroPolizza"].InnerText).Trim(), 5);
-                    result.CompagniaAssicurativa = Convert.ToString(node["veic:compagniaAssicurativa"].InnerText).Trim();
+                    result.NumeroPolizza = AddDotsAndRemoveChars(node["veic:numeroPolizza"].InnerText.Trim(), 5);
+                    result.CompagniaAssicurativa = node["veic:compagniaAssicurativa"].InnerText.Trim();
                     result.IsAssicurato = Convert.ToBoolean(node["veic:assicurazionePresente"].InnerText);
 
                     // Expiry is read only for an insured vehicle; otherwise
                     // DataScadenzaAssicurazione keeps its default.
                     if (result.IsAssicurato)
                     {
-                        var sDataScadenzaPoliza = Convert.ToString(node["veic:dataScadenzaPolizza"].InnerText).Trim();
+                        var sDataScadenzaPoliza = node["veic:dataScadenzaPolizza"].InnerText.Trim();
                         // The part after the date is the portal's time zone offset; the date is
                         // kept as the portal gives it.
                         result.DataScadenzaAssicurazione = DateTimeOffset.ParseExact(sDataScadenzaPoliza, "yyyy-MM-ddzzz", CultureInfo.InvariantCulture).DateTime;

@@ -58,7 +58,7 @@ namespace miviZo.Services.Connections
                 if (node != null && node.HasChildNodes)
                 {
                     // Throws if prescrizioniVeicolo is absent; the catch then records the message.
-                    result.Neopatentati = Convert.ToString(node["prescrizioniVeicolo"].InnerText).Trim();
+                    result.Neopatentati = node["prescrizioniVeicolo"].InnerText.Trim();
                     result.IsError = false;
                 }
             }

@@ -37,7 +37,7 @@ namespace miviZo.Services.Connections
 
             try
             {
-                var url = string.Format(ServiceConstants.Urls.PortaleAutomobilistaRevisioneRichiesta);
+                var url = ServiceConstants.Urls.PortaleAutomobilistaRevisioneRichiesta;
                 await url.WithHeader("User-Agent", Defaults.UserAgent).GetStringAsync();
                 return result;
             }
@@ -59,7 +59,7 @@ namespace miviZo.Services.Connections
                 // Changes the global Flurl settings on every captcha request.
                 SetFlurlHttpConfig();
 
-                var url = string.Format(ServiceConstants.Urls.PortaleAutomobilistaRevisioneCaptcha);
+                var url = ServiceConstants.Urls.PortaleAutomobilistaRevisioneCaptcha;
                 using var cli = new FlurlClient(url).EnableCookies();
                 result = await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent).GetBytesAsync();
                 // Taken before the client is disposed at the end of the method.
@@ -79,18 +79,16 @@ namespace miviZo.Services.Connections
             var result = new PortaleAutomobilistaRevisioneResult { Targa = targa, IsError = true };
             try
             {
-                var url = string.Format(ServiceConstants.Urls.PortaleAutomobilistaRevisioneRichiesta);
+                var url = ServiceConstants.Urls.PortaleAutomobilistaRevisioneRichiesta;
 
                 using var cli = new FlurlClient(url).EnableCookies();
 
                 // Only the first saved cookie is sent; if no captcha was fetched, Cookies is null
                 // and this throws into the catch.
                 var cookie = Cookies.FirstOrDefault();
-                var iGet = await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent).WithCookie(cookie.Key, cookie.Value.Value).GetStringAsync();
+                await cli.Request(url).WithHeader("User-Agent", Defaults.UserAgent).WithCookie(cookie.Key, cookie.Value.Value).GetStringAsync();
 
-                var sessionCookie = cli.Cookies;
-
-                url = string.Format(ServiceConstants.Urls.PortaleAutomobilistaRevisioneProposta);
+                url = ServiceConstants.Urls.PortaleAutomobilistaRevisioneProposta;
 
                 // Property names become the form field names, so they must match the portal form.
                 var posterInfo = new
@@ -102,14 +100,14 @@ namespace miviZo.Services.Connections
                     lingua = "it"
                 };
 
-                var iPost = await cli.Request(url)
+                var html = await cli.Request(url)
                      .WithHeader("User-Agent", Defaults.UserAgent)
                                             .WithHeader("Content-Type", "application/x-www-form-urlencoded")
                                             .WithHeader("Cache-Control", "max-age=0")
                                             .PostUrlEncodedAsync(posterInfo)
                                             .ReceiveString();
 
-                return ParseString(result, iPost);
+                return ParseString(result, html);
             }
             catch (Exception ex)
             {
@@ -176,15 +174,13 @@ namespace miviZo.Services.Connections
         private string GetTipo(TipoVeicolo tipoVeicolo)
         {
             // AutoCarro and any other type map to the same code as AutoVeicolo.
-            var result = tipoVeicolo switch
+            return tipoVeicolo switch
             {
                 TipoVeicolo.AutoVeicolo => "A",
                 TipoVeicolo.MotoVeicolo => "M",
                 TipoVeicolo.AutoCarro => "A",
                 _ => "A"
             };
-
-            return result;
         }
 
         private void SetFlurlHttpConfig()
