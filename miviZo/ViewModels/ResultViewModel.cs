@@ -186,11 +186,11 @@ namespace miviZo.ViewModels {
             var connection = GetCaptchaConnection(tipo);
             Stream stream = new MemoryStream(await connection.ConnectCaptchaAsync());
 
-            var captchaCode = await CustomPopup.ConfirmConferenceAttendance(Navigation, tipo, stream);
+            var captchaCode = await CustomPopup.AskCaptchaCode(Navigation, tipo, stream);
             if (!string.IsNullOrEmpty(captchaCode)) {
                 // REFRESH_CAPTCHA fetches a new image through a new connection and asks again.
                 // Each refresh adds one level of recursion.
-                if (captchaCode.Equals("REFRESH_CAPTCHA")) {
+                if (captchaCode.Equals(CustomPopup.REFRESH_CAPTCHA)) {
                     await CalcolaCaptcha(tipo);
                     return;
                 } else {
@@ -350,7 +350,7 @@ namespace miviZo.ViewModels {
         private async Task ShareResult() {
             // Arguments fill the text in order: plate, Marca, Modello, then yes/no labels for
             // IsAssicurato and IsFurto. The app link is appended after a space.
-            var message = string.Format(AppResources.History_Share_Text, TargaResult.Targa.Numero, TargaResult.Marca, TargaResult.Modello, GetYesNotFromBool(TargaResult.IsAssicurato), GetYesNotFromBool(TargaResult.IsFurto));
+            var message = string.Format(AppResources.History_Share_Text, TargaResult.Targa.Numero, TargaResult.Marca, TargaResult.Modello, GetYesNoFromBool(TargaResult.IsAssicurato), GetYesNoFromBool(TargaResult.IsFurto));
             message += $" {AppDeviceHelper.GetAppUrl()}";
             var request = new ShareTextRequest {
                 Text = message,
@@ -359,7 +359,7 @@ namespace miviZo.ViewModels {
             await Xamarin.Essentials.Share.RequestAsync(request);
         }
 
-        private String GetYesNotFromBool(bool isDone) {
+        private String GetYesNoFromBool(bool isDone) {
             if (!isDone) {
                 return AppResources.Share_No_Label;
             } else {

@@ -64,14 +64,14 @@ namespace miviZo.Views
             await Navigation.PopPopupAsync(true).ConfigureAwait(false);
         }
 
-        public static async Task<string> ConfirmConferenceAttendance(INavigation navigation, string serviceType, Stream stream)
+        public static async Task<string> AskCaptchaCode(INavigation navigation, string serviceType, Stream stream)
         {
             TaskCompletionSource<string> completionSource = new TaskCompletionSource<string>();
-            CustomPopup customPopup = new CustomPopup((didConfirm) =>
+            CustomPopup customPopup = new CustomPopup((captchaCode) =>
             {
                 // TrySetResult rather than SetResult, so a second tap before the pop-up closes is
                 // ignored instead of throwing. Only the first outcome reaches the caller.
-                completionSource.TrySetResult(didConfirm);
+                completionSource.TrySetResult(captchaCode);
             }, serviceType, stream);
             await navigation.PushPopupAsync(customPopup);
             // Only the three buttons complete this task. The back button and background taps
